@@ -1,0 +1,16 @@
+using System;
+using System.Drawing.Drawing2D;
+using Zenrozo.Microseismic.BaseLib.Models;
+
+namespace Zenrozo.Microseismic.BaseLib.Helpers
+{
+    public class MsEventHelper
+    {
+        public static double GetEnergy(double ml)
+        {
+            // Energy is 63000 · 10^(1.47·ml), rounded to 2 decimals. Example: ml = 0 gives 63000,
+            // and ml = -1 gives about 2143.6.
+            return Math.Round(63000 * Math.Pow(10, 1.47 * ml), 2);
+        }
+    }
+}
