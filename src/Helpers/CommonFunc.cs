@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using Zenrozo.Microseismic.BaseLib.Entitys;
 using Zenrozo.Microseismic.BaseLib.Models;
 
 namespace Zenrozo.Microseismic.BaseLib.Helpers
@@ -70,7 +71,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         /// event is taken as the latest, so the list must be sorted by Second and must not be
         /// empty. An empty list throws.
         /// </summary>
-        public static List<int> StatEventsAmount(List<MmEvent> events, int statSec = 60)
+        public static List<int> StatEventsAmount(List<MmEventEntity> events, int statSec = 60)
         {
             List<int> amounts = new List<int>();
             // Number of windows is the last second divided by statSec, rounded up. Example: last
@@ -83,9 +84,9 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
 
             for (int i = 1; i < (endSec + 1); i++)
             {
-                // Both bounds are strict, so an event whose Second is exactly a multiple of
-                // statSec falls into no window. Example: 0, 60 and 120 are never counted.
-                var samount = events.FindAll(es => es.Second > (i - 1) * statSec && es.Second < (i * statSec)).Count;
+                // Window i holds Second in ((i - 1)·statSec, i·statSec], so 60 falls into the first
+                // window and 120 into the second.
+                var samount = events.FindAll(es => es.Second > (i - 1) * statSec && es.Second <= (i * statSec)).Count;
                 amounts.Add(samount);
             }
 
@@ -109,7 +110,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             // Accepts an optional leading '-', '.' or "-." and must end in a digit. So "-.5" and
             // "12.5" pass, while "5." and "-" fail.
             string reg1Str = "^([-]|[.]|[-.]|[0-9])[0-9]*[.]*[0-9]+$";
-            string reg2Str = "^([-]|[0-9])[0-9]*$";
+            string reg2Str = "^[-]?[0-9]+$";
             Regex r2 = new Regex("(" + reg1Str + ")|(" + reg2Str + ")");
             return (!notNumberReg.IsMatch(strNumber) && !r3.IsMatch(strNumber) && !r4.IsMatch(strNumber) &&
                     r2.IsMatch(strNumber));
@@ -267,9 +268,9 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         /// <param name="Moni">所属井对数</param>
         /// <returns></returns>
 
-        public static List<MmEvent> ReadEventData(string fn, int Layer, int Moni)
+        public static List<MmEventEntity> ReadEventData(string fn, int Layer, int Moni)
         {
-            List<MmEvent> listMmEvent = new List<MmEvent>();
+            List<MmEventEntity> listMmEvent = new List<MmEventEntity>();
             StreamReader streamReader = new StreamReader(fn);
             while (streamReader.Peek() > -1)
             {
@@ -279,7 +280,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 string[] ss = streamReader.ReadLine()
                     .Trim(new char[] {'\t', '\t'})
                     .Split(new char[] {'\t', '\t'}, StringSplitOptions.RemoveEmptyEntries);
-                MmEvent mmEvent = new MmEvent();
+                MmEventEntity mmEvent = new MmEventEntity();
                 mmEvent.X = float.Parse(ss[0]); //X
                 mmEvent.Y = float.Parse(ss[1]); //Y
                 mmEvent.Z = float.Parse(ss[2]); //Z
@@ -322,18 +323,16 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 listMmEvent.Add(mmEvent);
             }
 
-            // OrderBy returns a new sequence that is discarded here, so the returned list keeps
-            // file order.
-            listMmEvent.OrderBy(RLE => RLE.EventTime.Second).ThenBy(RLE => RLE.EventTime.Millisecond);
+            // Sorted by time, so the last event is the latest.
+            listMmEvent = listMmEvent.OrderBy(RLE => RLE.Second).ThenBy(RLE => RLE.Millisecond).ToList();
             streamReader.Dispose();
             streamReader.Close();
             return listMmEvent;
         }
 
-        public static List<MmEvent> ReadAllEventData(string fn)
+        public static List<MmEventEntity> ReadAllEventData(string fn)
         {
-            List<MmEvent> listMmEvent = new List<MmEvent>();
-            return listMmEvent;
+            return ReadEventData(fn);
         }
 
         /// <summary>
@@ -342,17 +341,16 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         /// <param name="fn">文件名称</param>
         /// <returns></returns>
 
-        public static List<MmEvent> ReadEventData(string fn)
+        public static List<MmEventEntity> ReadEventData(string fn)
         {
-            List<MmEvent> listMmEvent = new List<MmEvent>();
+            List<MmEventEntity> listMmEvent = new List<MmEventEntity>();
             StreamReader streamReader = new StreamReader(fn);
             string[] s;
             while (streamReader.Peek() > -1)
             {
-                // Same line layout as the overload above. Here Phases is not created, so that
-                // lists must already be initialised by MmEvent itself for the phase loop.
+                // Same line layout as the overload above.
                 s = streamReader.ReadLine().Trim(new char[]{'\t'}).Split(new char[]{'\t'}, StringSplitOptions.RemoveEmptyEntries);
-                MmEvent mmEvent = new MmEvent();
+                MmEventEntity mmEvent = new MmEventEntity();
                 mmEvent.X = float.Parse(s[0]); //X
                 mmEvent.Y = float.Parse(s[1]); //Y
                 mmEvent.Z = float.Parse(s[2]); //Z
@@ -370,7 +368,10 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                     strMsec = "0";
                 }
 
+                mmEvent.Second = int.Parse(strSec);
+                mmEvent.Millisecond = int.Parse(strMsec);
                 var isdata = s.Length - 10;
+                mmEvent.Phases = new Dictionary<string, int>();
                 for (int i = 0; i < isdata; i++)
                 {
                     var pae = s[10 + i].Split(new char[]{':'});
@@ -385,9 +386,9 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             return listMmEvent;
         }
 
-        public static List<MmEvent> ReadPosEventData(string fn, int moni, int layer)
+        public static List<MmEventEntity> ReadPosEventData(string fn, int moni, int layer)
         {
-            List<MmEvent> listMmEvent = new List<MmEvent>();
+            List<MmEventEntity> listMmEvent = new List<MmEventEntity>();
             StreamReader streamReader = new StreamReader(fn);
             // Skips one header line before the data rows.
             streamReader.ReadLine();
@@ -396,7 +397,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 // Empty fields are kept here, unlike the other readers, so consecutive tabs shift
                 // later columns.
                 string[] ss = streamReader.ReadLine().Trim(new char[] {'\t'}).Split(new char[] {'\t'});
-                MmEvent mmEvent = new MmEvent();
+                MmEventEntity mmEvent = new MmEventEntity();
                 mmEvent.X = float.Parse(ss[0]); //X
                 mmEvent.Y = float.Parse(ss[1]); //Y
                 mmEvent.Z = float.Parse(ss[2]); //Z
@@ -415,6 +416,8 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                     strMsec = "0";
                 }
 
+                mmEvent.Second = int.Parse(strSec);
+                mmEvent.Millisecond = int.Parse(strMsec);
                 listMmEvent.Add(mmEvent);
             }
             streamReader.Dispose();
@@ -422,16 +425,16 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             return listMmEvent;
         }
 
-        public static List<MmEvent> ReadPosEventDataFromIndex(string fn, int moni, int layer)
+        public static List<MmEventEntity> ReadPosEventDataFromIndex(string fn, int moni, int layer)
         {
-            List<MmEvent> listMmEvent = new List<MmEvent>();
+            List<MmEventEntity> listMmEvent = new List<MmEventEntity>();
             StreamReader streamReader = new StreamReader(fn);
             while (streamReader.Peek() > -1)
             {
                 // Space-separated, and field 0 is ignored. Coordinates are multiplied by 1000, for
                 // example 1.25 becomes 1250.
                 string[] ss = streamReader.ReadLine().Trim(new char[] {' '}).Split(new char[] {' '});
-                MmEvent mmEvent = new MmEvent();
+                MmEventEntity mmEvent = new MmEventEntity();
 
                 mmEvent.X = float.Parse(ss[1]) * 1000; //X
                 mmEvent.Y = float.Parse(ss[2]) * 1000; //Y
@@ -444,7 +447,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             return listMmEvent;
         }
 
-        public static void OutputEventData(string fn, List<MmEvent> outMe)
+        public static void OutputEventData(string fn, List<MmEventEntity> outMe)
         {
             if (outMe.Count > 0)
             {
@@ -452,15 +455,18 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 foreach (var p in outMe)
                 {
                     string a = GetPMStr(p);
+                    writer.WriteLine($"{p.X}\t{p.Y}\t{p.Z}\t{p.Second}.{p.Millisecond:D3}\t{p.LayerID}\t{p.MoniID}\t" +
+                                     $"{p.HoriError}\t{p.VertError}\t{p.Cnt}\t{p.ML}{a}");
                 }
 
                 writer.Close();
             }
         }
 
-        private static string GetPMStr(MmEvent p)
+        private static string GetPMStr(MmEventEntity p)
         {
             string str = "\t";
+            str += string.Join("\t", p.PM.Select((pm, i) => $"{p.SN[i]}:{pm}"));
             return str;
         }
 
@@ -547,7 +553,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         /// Syy holds the sum of x squared and Sxx holds the square of the sum of x. When all X are
         /// equal the denominator is 0, and the result is ±90 or NaN.
         /// </summary>
-        public static float CalAngle(List<MmEvent> mmList)
+        public static float CalAngle(List<MmEventEntity> mmList)
         {
             var listX = mmList.Select(ap => ap.X);
             var listY = mmList.Select(ap => ap.Y);

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Threading;
+using Zenrozo.Microseismic.BaseLib.Entitys;
 using Zenrozo.Microseismic.BaseLib.Models;
 
 namespace Zenrozo.Microseismic.BaseLib.Helpers
@@ -30,15 +31,15 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         /// Builds one simulated event for second calTime. The pick count is drawn from [12, station
         /// count - 2 or -3), so sc needs at least 15 stations or Next throws.
         /// </summary>
-        public MmEvent EventLocation(int calTime, StationScheme sc)
+        public MmEventEntity EventLocation(int calTime, StationScheme sc)
         {
             Random r = Crr();
             float x = 0.0f, y = 0.0f;
 
-            MmEvent me = new MmEvent();
+            MmEventEntity me = new MmEventEntity();
 
-            me.errorCircularRadius = r.Next(100) / 10f;
-            me.errorH = r.Next(100) / 10f;
+            me.ErrorCircularRadius = r.Next(100) / 10f;
+            me.ErrorH = r.Next(100) / 10f;
             DateTime st = DateTime.Now;
             bool isCalc = true;
             int count = 0;
@@ -76,30 +77,30 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             x = Pr.X;
             y = Pr.Y;
 
-            // Shifts x and y each by ± errorCircularRadius, so the error scatter is square rather
+            // Shifts x and y each by ± ErrorCircularRadius, so the error scatter is square rather
             // than circular.
             int q1 = r.Next(2);
             if (q1 == 0)
             {
-                x -= me.errorCircularRadius;
+                x -= me.ErrorCircularRadius;
             }
             else
             {
-                x += me.errorCircularRadius;
+                x += me.ErrorCircularRadius;
             }
 
             q1 = r.Next(2);
             if (q1 == 0)
             {
-                y -= me.errorCircularRadius;
+                y -= me.ErrorCircularRadius;
             }
             else
             {
-                y += me.errorCircularRadius;
+                y += me.ErrorCircularRadius;
             }
 
             // Pushes the point by the error radius, perpendicular to the line of slope LFFX.
-            var off = PointOff(x, y, (float) (me.errorCircularRadius), LFFX);
+            var off = PointOff(x, y, (float) (me.ErrorCircularRadius), LFFX);
             me.X = x - off.X;
             me.Y = y - off.Y;
             // Depth is centred on depth within ±depthOff/2. Example: 1000 and 36 give 982..1017.9.
@@ -108,7 +109,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             me.Second = calTime;
             // Millisecond is in [25, 974].
             me.Millisecond = r.Next(25, 975);
-            me.isShowed = 1;
+            me.ShowState = 1;
             var ac = sc.stations.Count - Crr().Next(2, 4);
             int e = Crr().Next(12, ac);
 
@@ -125,15 +126,15 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         /// <summary>
         /// Same placement as EventLocation, but without station data and using the LayerId field.
         /// </summary>
-        public MmEvent EventLocationBak(int calTime)
+        public MmEventEntity EventLocationBak(int calTime)
         {
             Random r = Crr();
             float x = 0.0f, y = 0.0f;
 
-            MmEvent me = new MmEvent();
+            MmEventEntity me = new MmEventEntity();
 
-            me.errorCircularRadius = r.Next(100) / 10f;
-            me.errorH = r.Next(100) / 10f;
+            me.ErrorCircularRadius = r.Next(100) / 10f;
+            me.ErrorH = r.Next(100) / 10f;
             DateTime st = DateTime.Now;
             bool isCalc = true;
             int count = 0;
@@ -168,31 +169,31 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             int q1 = r.Next(2);
             if (q1 == 0)
             {
-                x -= me.errorCircularRadius;
+                x -= me.ErrorCircularRadius;
             }
             else
             {
-                x += me.errorCircularRadius;
+                x += me.ErrorCircularRadius;
             }
 
             q1 = r.Next(2);
             if (q1 == 0)
             {
-                y -= me.errorCircularRadius;
+                y -= me.ErrorCircularRadius;
             }
             else
             {
-                y += me.errorCircularRadius;
+                y += me.ErrorCircularRadius;
             }
 
-            var off = PointOff(x, y, (float)(me.errorCircularRadius), LFFX);
+            var off = PointOff(x, y, (float)(me.ErrorCircularRadius), LFFX);
             me.X = x - off.X;
             me.Y = y - off.Y;
             me.Z = (depth - depthOff / 2) + (r.Next((int)depthOff * 10) / 10.0f);
 
             me.Second = calTime;
             me.Millisecond = r.Next(25, 975);
-            me.isShowed = 1;
+            me.ShowState = 1;
 
             me.LayerID = LayerId;
             me.VF = CreatePower();
@@ -207,7 +208,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         /// Same least-squares slope in degrees as CommonFunc.CalAngle, with the same swapped naming
         /// of Sxx and Syy.
         /// </summary>
-        public static float CalAngle(List<MmEvent> mmList)
+        public static float CalAngle(List<MmEventEntity> mmList)
         {
             var listX = mmList.Select(ap => ap.X);
             var listY = mmList.Select(ap => ap.Y);
