@@ -39,11 +39,11 @@ namespace Zenrozo.Microseismic.BaseLib.Tests
             string fn = NewFile(".txt",
                 "10\t20\t30\t61.250\t2\t3\t1.5\t2.5\t0\t-1.25\t1:1\t7:-1",
                 "11\t21\t31\t61.005\t2\t3\t1\t2\t0\t-2\t",
-                "12\t22\t32\t5\t2\t3\t1\t2\t0\t-0.5");
+                "12\t22\t32\t5.05\t2\t3\t1\t2\t0\t-0.5");
             List<MmEventEntity> events = CommonFunc.ReadEventData(fn, 2, 3);
             Assert.Equal(new[] { 12.0, 11, 10 }, events.Select(e => e.X));
             Assert.Equal(new[] { 5, 61, 61 }, events.Select(e => e.Second));
-            Assert.Equal(new[] { 0, 5, 250 }, events.Select(e => e.Millisecond));
+            Assert.Equal(new[] { 50, 5, 250 }, events.Select(e => e.Millisecond));
             MmEventEntity last = events[2];
             Assert.Equal(new[] { 2, 3 }, new[] { last.LayerID, last.MoniID });
             Assert.Equal(new[] { 1.5, 2.5, -1.25 }, new[] { last.HoriError, last.VertError, last.ML });
@@ -55,13 +55,15 @@ namespace Zenrozo.Microseismic.BaseLib.Tests
         public void ReadWholeEventData()
         {
             string fn = NewFile(".txt",
-                "10\t20\t30\t61.250\t2\t3\t1.5\t2.5\t0\t-1.25\t1:1\t7:-1",
+                "10\t20\t30\t61.25\t2\t3\t1.5\t2.5\t0\t-1.25\t1:1\t7:-1",
                 "11\t21\t31\t8\t2\t3\t1\t2\t0\t-2");
             foreach (var events in new[] { CommonFunc.ReadEventData(fn), CommonFunc.ReadAllEventData(fn) })
             {
                 Assert.Equal(new[] { 61, 8 }, events.Select(e => e.Second));
                 Assert.Equal(new[] { 250, 0 }, events.Select(e => e.Millisecond));
                 Assert.Equal(new[] { 30.0, 31 }, events.Select(e => e.Z));
+                Assert.Equal(new[] { 2, 3 }, new[] { events[0].LayerID, events[0].MoniID });
+                Assert.Equal(new[] { 1.5, 2.5, -1.25 }, new[] { events[0].HoriError, events[0].VertError, events[0].ML });
                 Assert.Equal(-1, events[0].Phases["7"]);
                 Assert.Empty(events[1].Phases);
             }
@@ -70,11 +72,11 @@ namespace Zenrozo.Microseismic.BaseLib.Tests
         [Fact]
         public void ReadPosEventDataSkipsTheHeader()
         {
-            string fn = NewFile(".txt", "X\tY\tZ\tT", "1\t2\t3\t12.345", "4\t5\t6\t20");
+            string fn = NewFile(".txt", "X\tY\tZ\tT", "1\t2\t3\t12.345", "4\t5\t6\t20", "7\t8\t9\t30.5");
             List<MmEventEntity> events = CommonFunc.ReadPosEventData(fn, 1, 1);
-            Assert.Equal(new[] { 1.0, 4 }, events.Select(e => e.X));
-            Assert.Equal(new[] { 12, 20 }, events.Select(e => e.Second));
-            Assert.Equal(new[] { 345, 0 }, events.Select(e => e.Millisecond));
+            Assert.Equal(new[] { 1.0, 4, 7 }, events.Select(e => e.X));
+            Assert.Equal(new[] { 12, 20, 30 }, events.Select(e => e.Second));
+            Assert.Equal(new[] { 345, 0, 500 }, events.Select(e => e.Millisecond));
         }
 
         [Fact]
@@ -102,6 +104,8 @@ namespace Zenrozo.Microseismic.BaseLib.Tests
             Assert.InRange(me.PM.Count, 12, me.SN.Count);
             Assert.Equal(1, me.PM[0]);
             Assert.All(me.PM, p => Assert.Contains(p, new[] { 1, -1 }));
+            // The standard channel is often not drawn; SN and PM still match one to one.
+            Assert.All(Enumerable.Range(0, 30).Select(i => vir.EventLocation(i, Scheme())), sim => Assert.Equal(sim.PM.Count, sim.SN.Count));
 
             MmEventEntity bak = vir.EventLocationBak(3);
             Assert.Equal(new[] { 3, 4 }, new[] { bak.Second, bak.LayerID });

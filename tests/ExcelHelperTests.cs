@@ -27,22 +27,22 @@ namespace Zenrozo.Microseismic.BaseLib.Tests
         public void ExportKeepsOtherSheetsAndAppendsRows(string extension)
         {
             string fn = EventFileTests.NewFile(extension);
-            Assert.Equal(1, ExcelHelper.DataTableToExcel(Table(new object[] { 9, "x" }), fn, "Other", true));
+            Assert.Equal(1, ExcelHelper.DataTableToExcel(Table(new object[] { 9, "x" }), fn, "Sheet1", true));
             Assert.Equal(2, ExcelHelper.DataTableToExcel(Table(new object[] { 1, "-1.5" }, new object[] { 2, "0.25" }), fn, "Events", true));
             ExcelHelper.AddOneRowToExcel(Table(new object[] { 3, "-2" }).Rows[0], fn, "Events");
 
             var tables = ExcelHelper.ExcelToDataTable(fn, true);
-            Assert.Equal(new[] { "Other", "Events" }, tables.Select(t => t.TableName));
+            Assert.Equal(new[] { "Sheet1", "Events" }, tables.Select(t => t.TableName));
             DataTable events = tables[1];
             Assert.Equal(new[] { "EventID", "ML" }, events.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(new[] { "1|-1.5", "2|0.25", "3|-2" }, events.Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
 
-            // Rewriting a sheet replaces only that sheet.
-            Assert.Equal(1, ExcelHelper.DataTableToExcel(Table(new object[] { 5, "1" }), fn, "Events", false));
+            // Rewriting a sheet replaces only that sheet; an existing Sheet1 with data stays.
+            Assert.Equal(1, ExcelHelper.DataTableToExcel(Table(new object[] { 5, "1" }), fn, "Events", false, false));
             DataTable typed = ExcelHelper.ExcelToDataTable(fn, "Events", false);
             Assert.Equal(typeof(double), typed.Columns[0].DataType);
             Assert.Equal(5.0, typed.Rows.Cast<DataRow>().Single()[0]);
-            Assert.Equal("x", ExcelHelper.ExcelToDataTable(fn, "Other", true).Rows[0]["ML"]);
+            Assert.Equal("x", ExcelHelper.ExcelToDataTable(fn, "Sheet1", true).Rows[0]["ML"]);
         }
 
         [Fact]

@@ -271,7 +271,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         public static List<MmEventEntity> ReadEventData(string fn, int Layer, int Moni)
         {
             List<MmEventEntity> listMmEvent = new List<MmEventEntity>();
-            StreamReader streamReader = new StreamReader(fn);
+            using StreamReader streamReader = new StreamReader(fn);
             while (streamReader.Peek() > -1)
             {
                 // Each line is tab-separated and needs at least 10 fields, x, y, z, time, layer,
@@ -288,7 +288,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 string strSec = "";
                 string strMsec = "";
                 // Time "12.345" splits into Second 12 and Millisecond 345. The digits after the
-                // dot are read as an integer, so "12.5" gives Millisecond 5, not 500.
+                // dot are a fraction of a second, so "12.5" gives Millisecond 500.
                 if (strTtemp.Contains('.'))
                 {
                     strSec = strTtemp.Substring(0, strTtemp.IndexOf('.'));
@@ -303,7 +303,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 mmEvent.Second = int.Parse(strSec);
                 // Parsing uses the current culture. A comma-decimal locale would misread values
                 // such as "1.5".
-                mmEvent.Millisecond = int.Parse(strMsec);
+                mmEvent.Millisecond = int.Parse(strMsec.PadRight(3, '0').Substring(0, 3));
                 mmEvent.LayerID = int.Parse(ss[4]);
                 mmEvent.MoniID = int.Parse(ss[5]);
                 mmEvent.HoriError = float.Parse(ss[6]);
@@ -344,7 +344,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         public static List<MmEventEntity> ReadEventData(string fn)
         {
             List<MmEventEntity> listMmEvent = new List<MmEventEntity>();
-            StreamReader streamReader = new StreamReader(fn);
+            using StreamReader streamReader = new StreamReader(fn);
             string[] s;
             while (streamReader.Peek() > -1)
             {
@@ -369,7 +369,12 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 }
 
                 mmEvent.Second = int.Parse(strSec);
-                mmEvent.Millisecond = int.Parse(strMsec);
+                mmEvent.Millisecond = int.Parse(strMsec.PadRight(3, '0').Substring(0, 3));
+                mmEvent.LayerID = int.Parse(s[4]);
+                mmEvent.MoniID = int.Parse(s[5]);
+                mmEvent.HoriError = float.Parse(s[6]);
+                mmEvent.VertError = float.Parse(s[7]);
+                mmEvent.ML = float.Parse(s[9]);
                 var isdata = s.Length - 10;
                 mmEvent.Phases = new Dictionary<string, int>();
                 for (int i = 0; i < isdata; i++)
@@ -389,7 +394,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         public static List<MmEventEntity> ReadPosEventData(string fn, int moni, int layer)
         {
             List<MmEventEntity> listMmEvent = new List<MmEventEntity>();
-            StreamReader streamReader = new StreamReader(fn);
+            using StreamReader streamReader = new StreamReader(fn);
             // Skips one header line before the data rows.
             streamReader.ReadLine();
             while (streamReader.Peek() > -1)
@@ -417,7 +422,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 }
 
                 mmEvent.Second = int.Parse(strSec);
-                mmEvent.Millisecond = int.Parse(strMsec);
+                mmEvent.Millisecond = int.Parse(strMsec.PadRight(3, '0').Substring(0, 3));
                 listMmEvent.Add(mmEvent);
             }
             streamReader.Dispose();
@@ -428,7 +433,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         public static List<MmEventEntity> ReadPosEventDataFromIndex(string fn, int moni, int layer)
         {
             List<MmEventEntity> listMmEvent = new List<MmEventEntity>();
-            StreamReader streamReader = new StreamReader(fn);
+            using StreamReader streamReader = new StreamReader(fn);
             while (streamReader.Peek() > -1)
             {
                 // Space-separated, and field 0 is ignored. Coordinates are multiplied by 1000, for
@@ -603,7 +608,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         public static PointF TranformPointf(PointF point, float angle)
         {
             System.Drawing.PointF trPoint = new PointF(point.X, point.Y);
-            Matrix matrix = new Matrix();
+            using Matrix matrix = new Matrix();
             // Rotates by -angle degrees, the opposite sense of the instance TranformPointf in
             // EventLocationVir.
             matrix.Rotate(-angle);

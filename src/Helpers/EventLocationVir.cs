@@ -256,7 +256,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         public PointF TranformPointf(PointF point, float angle)
         {
             System.Drawing.PointF trPoint = new PointF(point.X, point.Y);
-            Matrix matrix = new Matrix();
+            using Matrix matrix = new Matrix();
             // Rotates by +angle degrees, the opposite sense of CommonFunc.TranformPointf.
             matrix.Rotate(angle);
             System.Drawing.PointF[] p = {trPoint};
@@ -351,10 +351,10 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 }
             }
 
-            // Takes count distinct random numbers in ascending order. Then the standard channel is
-            // moved to the front, added if it was not drawn, so the result can have count + 1
-            // entries.
-            var tn = Enumerable.Range(1, ss).OrderBy(s => Guid.NewGuid()).Take(count).ToList();
+            // Takes count distinct random numbers, the standard channel always among them, in
+            // ascending order. Then the standard channel is moved to the front, so the result has
+            // count entries, one for each entry of CreatePm(count).
+            var tn = Enumerable.Range(1, ss).OrderBy(s => s != int.Parse(stationScheme.StandardChannelName)).ThenBy(s => Guid.NewGuid()).Take(count).ToList();
             tn.Sort();
             tn.Remove(int.Parse(stationScheme.StandardChannelName));
             tn.Insert(0, int.Parse(stationScheme.StandardChannelName));

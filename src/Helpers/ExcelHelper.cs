@@ -40,10 +40,11 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 // With a null sheetName no sheet is created and the file is never saved.
                 if (sheetName != null)
                 {
-                    // Any sheet named "Sheet1" is removed too, even one holding data in an
-                    // existing file. The target sheet is then recreated, so earlier content and
+                    // A new workbook's empty default "Sheet1" is removed; an existing file keeps
+                    // its Sheet1. The target sheet is then recreated, so earlier content and
                     // formatting on it are lost.
-                    workbook.Worksheets.RemoveAt("Sheet1");
+                    if (!File.Exists(fileName))
+                        workbook.Worksheets.RemoveAt("Sheet1");
                     workbook.Worksheets.RemoveAt(sheetName);
                     sheet = workbook.Worksheets.Add(sheetName);
                 }
@@ -88,7 +89,8 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 // A null sheetName leaves the file untouched and the result at -1.
                 if (sheetName != null)
                 {
-                    workbook.Worksheets.RemoveAt("Sheet1");
+                    if (!File.Exists(fileName))
+                        workbook.Worksheets.RemoveAt("Sheet1");
                     workbook.Worksheets.RemoveAt(sheetName);
                     sheet = workbook.Worksheets.Add(sheetName);
                 }
