@@ -310,21 +310,21 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 mmEvent.VertError = float.Parse(ss[7]);
                 mmEvent.ML = float.Parse(ss[9]);
 
-                var isdata = ss.Length - 10;
+                var phaseCount = ss.Length - 10;
                 mmEvent.Phases = new Dictionary<string, int>();
-                for (int i = 0; i < isdata; i++)
+                for (int i = 0; i < phaseCount; i++)
                 {
-                    var pae = ss[10 + i].Split(new char[] {':'});
+                    var pair = ss[10 + i].Split(new char[] {':'});
                     // A phase name repeated within one line throws, because Dictionary.Add rejects
                     // duplicate keys.
-                    mmEvent.Phases.Add(pae[0], int.Parse(pae[1]));
+                    mmEvent.Phases.Add(pair[0], int.Parse(pair[1]));
                 }
 
                 listMmEvent.Add(mmEvent);
             }
 
             // Sorted by time, so the last event is the latest.
-            listMmEvent = listMmEvent.OrderBy(RLE => RLE.Second).ThenBy(RLE => RLE.Millisecond).ToList();
+            listMmEvent = listMmEvent.OrderBy(me => me.Second).ThenBy(me => me.Millisecond).ToList();
             streamReader.Dispose();
             streamReader.Close();
             return listMmEvent;
@@ -375,12 +375,12 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 mmEvent.HoriError = float.Parse(s[6]);
                 mmEvent.VertError = float.Parse(s[7]);
                 mmEvent.ML = float.Parse(s[9]);
-                var isdata = s.Length - 10;
+                var phaseCount = s.Length - 10;
                 mmEvent.Phases = new Dictionary<string, int>();
-                for (int i = 0; i < isdata; i++)
+                for (int i = 0; i < phaseCount; i++)
                 {
-                    var pae = s[10 + i].Split(new char[]{':'});
-                    mmEvent.Phases.Add(pae[0], int.Parse(pae[1]));
+                    var pair = s[10 + i].Split(new char[]{':'});
+                    mmEvent.Phases.Add(pair[0], int.Parse(pair[1]));
                 }
 
                 listMmEvent.Add(mmEvent);
@@ -459,9 +459,9 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 StreamWriter writer = new StreamWriter(fn, false, System.Text.Encoding.Default);
                 foreach (var p in outMe)
                 {
-                    string a = GetPMStr(p);
+                    string pmStr = GetPMStr(p);
                     writer.WriteLine($"{p.X}\t{p.Y}\t{p.Z}\t{p.Second}.{p.Millisecond:D3}\t{p.LayerID}\t{p.MoniID}\t" +
-                                     $"{p.HoriError}\t{p.VertError}\t{p.Cnt}\t{p.ML}{a}");
+                                     $"{p.HoriError}\t{p.VertError}\t{p.Cnt}\t{p.ML}{pmStr}");
                 }
 
                 writer.Close();
@@ -554,8 +554,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         }
 
         /// <summary>
-        /// Least-squares slope of Y on X, returned in degrees within (-90, 90). Despite the names,
-        /// Syy holds the sum of x squared and Sxx holds the square of the sum of x. When all X are
+        /// Least-squares slope of Y on X, returned in degrees within (-90, 90). When all X are
         /// equal the denominator is 0, and the result is ±90 or NaN.
         /// </summary>
         public static float CalAngle(List<MmEventEntity> mmList)
@@ -565,17 +564,16 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             double Sx = listX.Sum();
             double Sy = listY.Sum();
             double Sxy = 0f;
-            double Sxx = Sx * Sx;
-            double Syy = 0f;
+            double Sxx = 0f;
             var arrayX = listX.ToArray();
             var arrayY = listY.ToArray();
             for (int i = 0; i < arrayX.Length; i++)
             {
                 Sxy += arrayX[i] * arrayY[i];
-                Syy += arrayX[i] * arrayX[i];
+                Sxx += arrayX[i] * arrayX[i];
             }
 
-            var a = (arrayX.Length * Sxy - Sx * Sy) / (arrayX.Length * Syy - Sxx);
+            var a = (arrayX.Length * Sxy - Sx * Sy) / (arrayX.Length * Sxx - Sx * Sx);
             float angle = (float)(Math.Atan(a) * 180 / Math.PI);
             return angle;
         }

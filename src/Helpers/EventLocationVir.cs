@@ -56,11 +56,11 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
 
                 PointF Pd = new PointF(x, 0);
                 var PXY = PointRotate(new PointF(0, 0), Pd, ((baseAngle + tempAngle) * Math.PI) / 180);
-                var X = Math.Abs(x);
+                var absX = Math.Abs(x);
                 // When x is 0 this divides 0 by 0, giving NaN. Casting NaN to int has no defined
-                // meaning, so the result of tt is unreliable.
-                int tt = (int) (x / X);
-                newY = (tt * PXY.Y);
+                // meaning, so the result of sign is unreliable.
+                int sign = (int) (x / absX);
+                newY = (sign * PXY.Y);
                 if (Math.Abs(newY) < width)
                 {
                     y = newY;
@@ -110,11 +110,11 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             // Millisecond is in [25, 974].
             me.Millisecond = r.Next(25, 975);
             me.ShowState = 1;
-            var ac = sc.stations.Count - Crr().Next(2, 4);
-            int e = Crr().Next(12, ac);
+            var maxPick = sc.stations.Count - Crr().Next(2, 4);
+            int pickCount = Crr().Next(12, maxPick);
 
-            me.SN = CreateSn(e, sc).ToList();
-            me.PM = CreatePm(e).ToList();
+            me.SN = CreateSn(pickCount, sc).ToList();
+            me.PM = CreatePm(pickCount).ToList();
             me.LayerID = 1;
             me.VF = CreatePower();
             me.ML = CreateML();
@@ -147,9 +147,9 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
 
                 PointF Pd = new PointF(x, 0);
                 var PXY = PointRotate(new PointF(0, 0), Pd, ((baseAngle + tempAngle) * Math.PI) / 180);
-                var X = Math.Abs(x);
-                int tt = (int)(x / X);
-                newY = (tt * PXY.Y);
+                var absX = Math.Abs(x);
+                int sign = (int)(x / absX);
+                newY = (sign * PXY.Y);
                 if (Math.Abs(newY) < width)
                 {
                     y = newY;
@@ -205,8 +205,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         #region 求方向
 
         /// <summary>
-        /// Same least-squares slope in degrees as CommonFunc.CalAngle, with the same swapped naming
-        /// of Sxx and Syy.
+        /// Same least-squares slope in degrees as CommonFunc.CalAngle.
         /// </summary>
         public static float CalAngle(List<MmEventEntity> mmList)
         {
@@ -215,17 +214,16 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             double Sx = listX.Sum();
             double Sy = listY.Sum();
             double Sxy = 0f;
-            double Sxx = Sx * Sx;
-            double Syy = 0f;
+            double Sxx = 0f;
             var arrayX = listX.ToArray();
             var arrayY = listY.ToArray();
             for (int i = 0; i < arrayX.Length; i++)
             {
                 Sxy += arrayX[i] * arrayY[i];
-                Syy += arrayX[i] * arrayX[i];
+                Sxx += arrayX[i] * arrayX[i];
             }
 
-            var a = (arrayX.Length * Sxy - Sx * Sy) / (arrayX.Length * Syy - Sxx);
+            var a = (arrayX.Length * Sxy - Sx * Sy) / (arrayX.Length * Sxx - Sx * Sx);
             float angle = (float) (Math.Atan(a) * 180 / Math.PI);
             return angle;
         }
@@ -342,19 +340,19 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         {
             // Station Name and StandardChannelName must parse as integers. Numbers are drawn from
             // 1 up to the largest Name, not from the actual names.
-            int ss = 0;
+            int maxName = 0;
             for (int i = 0; i < stationScheme.stations.Count; i++)
             {
-                if (ss < int.Parse(stationScheme.stations[i].Name))
+                if (maxName < int.Parse(stationScheme.stations[i].Name))
                 {
-                    ss = int.Parse(stationScheme.stations[i].Name);
+                    maxName = int.Parse(stationScheme.stations[i].Name);
                 }
             }
 
             // Takes count distinct random numbers, the standard channel always among them, in
             // ascending order. Then the standard channel is moved to the front, so the result has
             // count entries, one for each entry of CreatePm(count).
-            var tn = Enumerable.Range(1, ss).OrderBy(s => s != int.Parse(stationScheme.StandardChannelName)).ThenBy(s => Guid.NewGuid()).Take(count).ToList();
+            var tn = Enumerable.Range(1, maxName).OrderBy(s => s != int.Parse(stationScheme.StandardChannelName)).ThenBy(s => Guid.NewGuid()).Take(count).ToList();
             tn.Sort();
             tn.Remove(int.Parse(stationScheme.StandardChannelName));
             tn.Insert(0, int.Parse(stationScheme.StandardChannelName));
@@ -363,7 +361,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         }
 
         /// <summary>
-        /// 创立台站接受号
+        /// 创立台站极性
         /// </summary>
         /// <param name="count"></param>
         /// <returns></returns>
