@@ -278,8 +278,8 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 // moni, two errors, an unused column, and ML, then zero or more "name:value" phase
                 // pairs.
                 string[] ss = streamReader.ReadLine()
-                    .Trim(new char[] {'\t', '\t'})
-                    .Split(new char[] {'\t', '\t'}, StringSplitOptions.RemoveEmptyEntries);
+                    .Trim(new char[] {'\t'})
+                    .Split(new char[] {'\t'}, StringSplitOptions.RemoveEmptyEntries);
                 MmEventEntity mmEvent = new MmEventEntity();
                 mmEvent.X = float.Parse(ss[0]); //X
                 mmEvent.Y = float.Parse(ss[1]); //Y
@@ -456,7 +456,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         {
             if (outMe.Count > 0)
             {
-                StreamWriter writer = new StreamWriter(fn, false, System.Text.Encoding.Default);
+                StreamWriter writer = new StreamWriter(fn, false, Encoding.Default);
                 foreach (var p in outMe)
                 {
                     string pmStr = GetPMStr(p);
@@ -489,8 +489,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         public static float GetNl(float zj)
         {
             // Result is NaN when 11.4 + 1.5·zj is negative.
-            float Nl = (float)Math.Log10(11.4f + 1.5f * zj);
-            return Nl;
+            return (float)Math.Log10(11.4f + 1.5f * zj);
         }
 
         /// <summary>
@@ -503,8 +502,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                                center.X);
             float Y1 = (float)((-(p1.X - center.X) * Math.Sin(angle)) + ((p1.Y - center.Y) * Math.Cos(angle)) +
                                center.Y);
-            PointF pp = new PointF(X1, Y1);
-            return pp;
+            return new PointF(X1, Y1);
         }
 
 
@@ -519,8 +517,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             // share a time-based seed and repeat the same sequence.
             Byte[] b = Guid.NewGuid().ToByteArray();
             int i = BitConverter.ToInt32(b, 0);
-            Random rnd = new Random(i);
-            return rnd;
+            return new Random(i);
         }
 
 
@@ -535,8 +532,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             double y1 = poiB.Y - poiA.Y;
             double x2 = poiM.X - poiA.X;
             double y2 = poiM.Y - poiA.Y;
-            double flagValue;
-            flagValue = x1 * y2 - y1 * x2;
+            double flagValue = x1 * y2 - y1 * x2;
             if (flagValue > 0)
             {
                 returnValue = -1; // 右边
@@ -563,8 +559,8 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             var listY = mmList.Select(ap => ap.Y);
             double Sx = listX.Sum();
             double Sy = listY.Sum();
-            double Sxy = 0f;
-            double Sxx = 0f;
+            double Sxy = 0;
+            double Sxx = 0;
             var arrayX = listX.ToArray();
             var arrayY = listY.ToArray();
             for (int i = 0; i < arrayX.Length; i++)
@@ -574,8 +570,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             }
 
             var a = (arrayX.Length * Sxy - Sx * Sy) / (arrayX.Length * Sxx - Sx * Sx);
-            float angle = (float)(Math.Atan(a) * 180 / Math.PI);
-            return angle;
+            return (float)(Math.Atan(a) * 180 / Math.PI);
         }
 
         /// <summary>
@@ -605,12 +600,11 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
 
         public static PointF TranformPointf(PointF point, float angle)
         {
-            System.Drawing.PointF trPoint = new PointF(point.X, point.Y);
             using Matrix matrix = new Matrix();
             // Rotates by -angle degrees, the opposite sense of the instance TranformPointf in
             // EventLocationVir.
             matrix.Rotate(-angle);
-            System.Drawing.PointF[] p = new System.Drawing.PointF[] { trPoint };
+            PointF[] p = new PointF[] { point };
             matrix.TransformPoints(p);
             return p[0];
         }

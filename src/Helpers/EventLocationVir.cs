@@ -40,7 +40,6 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
 
             me.ErrorCircularRadius = r.Next(100) / 10f;
             me.ErrorH = r.Next(100) / 10f;
-            DateTime st = DateTime.Now;
             bool isCalc = true;
             int count = 0;
             // Draws up to 10 tries for a point whose rotated offset stays within width. If all
@@ -100,7 +99,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             }
 
             // Pushes the point by the error radius, perpendicular to the line of slope LFFX.
-            var off = PointOff(x, y, (float) (me.ErrorCircularRadius), LFFX);
+            var off = PointOff(x, y, me.ErrorCircularRadius, LFFX);
             me.X = x - off.X;
             me.Y = y - off.Y;
             // Depth is centred on depth within ±depthOff/2. Example: 1000 and 36 give 982..1017.9.
@@ -135,7 +134,6 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
 
             me.ErrorCircularRadius = r.Next(100) / 10f;
             me.ErrorH = r.Next(100) / 10f;
-            DateTime st = DateTime.Now;
             bool isCalc = true;
             int count = 0;
             while (isCalc && count < 10)
@@ -186,7 +184,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
                 y += me.ErrorCircularRadius;
             }
 
-            var off = PointOff(x, y, (float)(me.ErrorCircularRadius), LFFX);
+            var off = PointOff(x, y, me.ErrorCircularRadius, LFFX);
             me.X = x - off.X;
             me.Y = y - off.Y;
             me.Z = (depth - depthOff / 2) + (r.Next((int)depthOff * 10) / 10.0f);
@@ -213,8 +211,8 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             var listY = mmList.Select(ap => ap.Y);
             double Sx = listX.Sum();
             double Sy = listY.Sum();
-            double Sxy = 0f;
-            double Sxx = 0f;
+            double Sxy = 0;
+            double Sxx = 0;
             var arrayX = listX.ToArray();
             var arrayY = listY.ToArray();
             for (int i = 0; i < arrayX.Length; i++)
@@ -224,8 +222,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             }
 
             var a = (arrayX.Length * Sxy - Sx * Sy) / (arrayX.Length * Sxx - Sx * Sx);
-            float angle = (float) (Math.Atan(a) * 180 / Math.PI);
-            return angle;
+            return (float) (Math.Atan(a) * 180 / Math.PI);
         }
 
         public static PointF PointOff(float x, float y, float d, float angle)
@@ -253,11 +250,10 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
 
         public PointF TranformPointf(PointF point, float angle)
         {
-            System.Drawing.PointF trPoint = new PointF(point.X, point.Y);
             using Matrix matrix = new Matrix();
             // Rotates by +angle degrees, the opposite sense of CommonFunc.TranformPointf.
             matrix.Rotate(angle);
-            System.Drawing.PointF[] p = {trPoint};
+            PointF[] p = {point};
             matrix.TransformPoints(p);
             return p[0];
         }
@@ -273,8 +269,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
             double y1 = poiB.Y - poiA.Y;
             double x2 = poiM.X - poiA.X;
             double y2 = poiM.Y - poiA.Y;
-            double flagValue;
-            flagValue = x1 * y2 - y1 * x2;
+            double flagValue = x1 * y2 - y1 * x2;
             if (flagValue > 0)
             {
                 returnValue = -1; //右边
@@ -297,25 +292,22 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         public float CreatePower()
         {
             // Value ranges from 9e-6 to 1.299e-3.
-            float vf = (float) (Crr().Next(9, 1300) / Math.Pow(10, 6));
-            return vf;
+            return (float) (Crr().Next(9, 1300) / Math.Pow(10, 6));
         }
 
         public float CreateML()
         {
             Random rnd = Crr();
             // ML ranges from about -3.03 to -0.03.
-            float x = (float) -(((rnd.NextDouble() + 0.01f) * 3.0));
-            return x;
+            return (float) -((rnd.NextDouble() + 0.01f) * 3.0);
         }
 
 
-        private System.Drawing.PointF PointRotate(System.Drawing.PointF center, System.Drawing.PointF p1, double angle)
+        private PointF PointRotate(PointF center, PointF p1, double angle)
         {
             float X1 = (float) ((p1.X - center.X) * Math.Cos(angle) + (p1.Y - center.Y) * Math.Sin(angle) + center.X);
             float Y1 = (float) (-(p1.X - center.X) * Math.Sin(angle) + (p1.Y - center.Y) * Math.Cos(angle) + center.Y);
-            System.Drawing.PointF pp = new System.Drawing.PointF(X1, Y1);
-            return pp;
+            return new PointF(X1, Y1);
         }
 
         /// <summary>
@@ -326,8 +318,7 @@ namespace Zenrozo.Microseismic.BaseLib.Helpers
         {
             Byte[] b = Guid.NewGuid().ToByteArray();
             int i = BitConverter.ToInt32(b, 0);
-            Random rnd = new Random(i);
-            return rnd;
+            return new Random(i);
         }
 
 
