@@ -1,6 +1,4 @@
 using System;
-using System.Drawing.Drawing2D;
-using Zenrozo.Microseismic.BaseLib.Models;
 
 namespace Zenrozo.Microseismic.BaseLib.Helpers
 {
